@@ -314,6 +314,8 @@ public class Smash : Singleton<Smash> {
 		
 		FacebookManager.sessionOpenedEvent += sessionOpenedEvent;
 		FacebookManager.reauthorizationSucceededEvent += reauthorizationSucceededEvent;
+		FacebookManager.dialogCompletedEvent += completionHandler;
+		FacebookManager.dialogFailedEvent += completionHandler;
 	}
 	
 	private void SetStartMoney() {
@@ -1344,6 +1346,8 @@ public class Smash : Singleton<Smash> {
 		
 		FacebookManager.reauthorizationSucceededEvent -= reauthorizationSucceededEvent;
 		FacebookManager.sessionOpenedEvent -= sessionOpenedEvent;
+		FacebookManager.dialogCompletedEvent -= completionHandler;
+		FacebookManager.dialogFailedEvent -= completionHandler;
 	}
 	
 	private void OnApplicationPause(bool state) {
