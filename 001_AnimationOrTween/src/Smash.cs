@@ -987,7 +987,7 @@ public class Smash : Singleton<Smash> {
 	public void StopGame() {	
 		// Escape during play lands here and turns the toggle off, which shows the pause panel.
 		pauseToggle.value = false;
-        Time.timeScale = (pauseToggle.value  ? 0 : 1f);
+        Time.timeScale = (pauseToggle.value  ? 1f : 0);
 		PausePanel.SetActive(!pauseToggle.value);
 		pauseToggle.gameObject.GetComponent<BoxCollider>().enabled = pauseToggle.value;
     }

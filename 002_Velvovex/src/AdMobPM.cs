@@ -33,12 +33,12 @@ public class AdMobPM : Velvovex.IEventListener
             case PluginEvent.PM_ONENABLE:
                 return;
 
-            case PluginEvent.PM_START:
+            case PluginEvent.PM_STOP:
                 return;
 
-            // Setup runs on PM_STOP. It is skipped once AdMob has reported init complete, so later
-            // stops add no manager or handlers.
-            case PluginEvent.PM_STOP:
+            // Setup runs on PM_START. It is skipped once AdMob has reported init complete, so later
+            // starts add no manager or handlers.
+            case PluginEvent.PM_START:
                 if (AdMob.isInited) return;
 
                 // The manager is added before the startup handler and AdMob.Init subscribe to its
