@@ -15,7 +15,7 @@ public static class LocalNotifications
         public int Priority;
     }
 
-    public static readonly List<Notification> Scheduled = new List<Notification>();
+    public static List<Notification> Scheduled = new List<Notification>();
 
     public static void CancelAll()
     {

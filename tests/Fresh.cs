@@ -11,7 +11,7 @@ using Xunit;
 
 /// <summary>
 /// The game and its plugins keep state in statics: each test starts from their first values, a new
-/// data folder and the host's scene.
+/// data folder, the same random numbers and the host's scene.
 /// </summary>
 public abstract class Fresh {
 	static readonly Dictionary<FieldInfo, object> first = typeof(Smash).Assembly.GetTypes()
@@ -26,6 +26,7 @@ public abstract class Fresh {
 	protected Fresh() {
 		foreach (var f in first) f.Key.SetValue(null, Copy(f.Value));
 		Directory.CreateDirectory(data);
+		UnityEngine.Random.seed = 1;
 		Scene.Build(data);
 	}
 

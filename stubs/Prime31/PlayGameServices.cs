@@ -14,7 +14,7 @@ public static class PlayGameServices {
 	public static string playerName = "Player";
 	public static string lastShownLeaderboard;
 	// Best score submitted per leaderboard id.
-	public static readonly Dictionary<string, long> bestScores = new Dictionary<string, long>();
+	public static Dictionary<string, long> bestScores = new Dictionary<string, long>();
 	static bool signedIn;
 
 	public static bool isSignedIn() {
