@@ -480,26 +480,26 @@ public class GameShopTests : Fresh {
 	}
 
 	[Theory]
-	[InlineData(15000, 10000, true)]
-	[InlineData(10000, 10000, true)]
-	[InlineData(9999, 10000, false)]
-	[InlineData(0, 0, false)]
-	[InlineData(1, 0, true)]
-	public void LevelChoice_LockedModeIsBoughtWithEnoughMoneyElseTheNoMoneyPanelOpens(int money, int cost, bool unlocked) {
+	[InlineData("Level Haunted", "GameMode.haunted", 10000, 10000, true)]
+	[InlineData("Level Permanent", "GameMode.permanent", 19999, 20000, false)]
+	[InlineData("Level Munchkin", "GameMode.munchkin", 30001, 30000, true)]
+	[InlineData("Level Haunted", "GameMode.haunted", 0, 0, false)]
+	[InlineData("Level Permanent", "GameMode.permanent", 1, 0, true)]
+	public void LevelChoice_LockedModeIsBoughtWithEnoughMoneyElseTheNoMoneyPanelOpens(string name, string key, int money, int cost, bool unlocked) {
 		Run("send Smash GUI_ChooseLevelShow");
 		Run("frames 1");
-		LevelChoice card = Find("Level Haunted").GetComponent<LevelChoice>();
+		LevelChoice card = Find(name).GetComponent<LevelChoice>();
 		Assert.True(card.LockLevelGO.activeSelf);
 		card.CostLevel = cost;
 		prm.AllMoney = money;
-		Run("send \"Level Haunted\" OnClick");
+		Run("send \"" + name + "\" OnClick");
 		Assert.Equal(unlocked ? money - cost : money, prm.AllMoney);
-		Assert.Equal(unlocked ? 1 : 0, PlayerPrefs.GetInt("GameMode.haunted", 0));
+		Assert.Equal(unlocked ? 1 : 0, PlayerPrefs.GetInt(key, 0));
 		Assert.Equal(unlocked, card.StateLevel);
 		Assert.Equal(unlocked ? "PLAY" : "OPEN", card.ButtonLabel.text);
 		Assert.Equal(!unlocked, card.LockLevelGO.activeSelf);
 		Assert.Equal(!unlocked, S.PanelNoMoney.activeSelf);
-		Assert.Equal(unlocked, Find("Level Munchkin").GetComponent<BoxCollider>().enabled);
+		Assert.Equal(unlocked, Find("Level Standard").GetComponent<BoxCollider>().enabled);
 		Assert.False(S.IngamePanel.activeSelf);
 	}
 
