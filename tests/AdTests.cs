@@ -27,14 +27,10 @@ public class AdEvents : MonoBehaviour {
 /// <summary>
 /// The ad library's jobs (A1-A8) and the rules they rest on: properties, the interstitial choice, the helpers' close paths.
 /// </summary>
-public class AdTests : Fresh, IDisposable {
-	readonly StringWriter log = new StringWriter();
-	readonly TextWriter console = Console.Out;
+public class AdTests : Fresh {
 	AdEvents events;
 	string local { get { return Path.Combine(data, "1d", "_p"); } }
 
-	public AdTests() { Console.SetOut(log); }
-	public void Dispose() { Console.SetOut(console); }
 
 	static string Doc(string screenAds) {
 		return "{\"app\": {\"enable\": 1, \"id\": 1, \"name\": \"Local\"}, \"screen_ads\": [" + screenAds + "]}";

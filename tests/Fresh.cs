@@ -11,9 +11,10 @@ using Xunit;
 
 /// <summary>
 /// The game and its plugins keep state in statics: each test starts from their first values, a new
-/// data folder, the same random numbers and the host's scene.
+/// data folder, the same random numbers and the host's scene. The console is kept in log: the
+/// engine prints there the exceptions that it caught, as "Error: " lines.
 /// </summary>
-public abstract class Fresh {
+public abstract class Fresh : IDisposable {
 	static readonly Dictionary<FieldInfo, object> first = typeof(Smash).Assembly.GetTypes()
 		.Concat(typeof(PlayGameServices).Assembly.GetTypes().Where(t => t.Namespace != "UnityEngine" && t != typeof(AdServerStandIn)))
 		.Where(t => !t.ContainsGenericParameters)
@@ -22,12 +23,19 @@ public abstract class Fresh {
 		.ToDictionary(f => f, f => Copy(f.GetValue(null)));
 
 	protected readonly string data = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+	protected readonly StringWriter log = new StringWriter();
+	readonly TextWriter console = Console.Out;
 
 	protected Fresh() {
+		Console.SetOut(log);
 		foreach (var f in first) f.Key.SetValue(null, Copy(f.Value));
 		Directory.CreateDirectory(data);
 		UnityEngine.Random.seed = 1;
 		Scene.Build(data);
+	}
+
+	public void Dispose() {
+		Console.SetOut(console);
 	}
 
 	static object Copy(object v) {
@@ -35,6 +43,8 @@ public abstract class Fresh {
 		if (v is IList || v is IDictionary) return Activator.CreateInstance(v.GetType(), v);
 		return v;
 	}
+
+	protected static Smash S { get { return Smash.Instance; } }
 
 	protected static string Run(string line) {
 		return Program.Run(line);

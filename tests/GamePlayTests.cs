@@ -8,20 +8,7 @@ using Xunit;
 /// <summary>
 /// The game's jobs G1-G10 played through the host's scene, then the rules they rest on.
 /// </summary>
-public class GamePlayTests : Fresh, IDisposable {
-	readonly TextWriter console = Console.Out;
-	readonly StringWriter log = new StringWriter();
-
-	public GamePlayTests() {
-		Console.SetOut(log);
-	}
-
-	public void Dispose() {
-		Console.SetOut(console);
-	}
-
-	static Smash S { get { return Smash.Instance; } }
-
+public class GamePlayTests : Fresh {
 	void NoErrors() {
 		string l = log.ToString();
 		int i = l.IndexOf("Error:");

@@ -17,8 +17,6 @@ public class GameShopTests : Fresh {
 		return sw.ToString();
 	}
 
-	static Smash S { get { return Smash.Instance; } }
-
 	[Fact]
 	public void G11_Shop_OpensLaysOutScrollsAndClosesWithItsPanels() {
 		string log = Log(() => {
