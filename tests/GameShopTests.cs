@@ -332,6 +332,8 @@ public class GameShopTests : Fresh {
 	public void Stuff_FireExplodesHurtingNearThingsAndPushingFartherOnes() {
 		PlayRound();
 		Stuff fire = First(prm.Goods.fire), table = First(prm.Goods.table), sofa = First(prm.Goods.sofa), cooler = First(prm.Goods.cooler);
+		// A room turned by the generator: the push follows the world offset, not the room's axes.
+		S.loc.currentLevel[0].transform.rotation = Quaternion.Euler(0, 90, 0);
 		Run("frames 1");
 		Assert.Equal(new object[] { 1f, 0, 20, true, 5f, 100f, true, 1000f }, new object[] { fire.health, fire.money, fire.score, fire.expl, fire.explradius, fire.explDPS, fire.rig.isKinematic, fire.rig.mass });
 		prm.multiplayer = 1;
@@ -343,7 +345,7 @@ public class GameShopTests : Fresh {
 		Assert.False(fire.gameObject.activeSelf);
 		Assert.False(table.gameObject.activeSelf);
 		Assert.Equal(20 + 100, S.score);
-		Assert.Equal(new Vector3(-500, 0, 0), sofa.rig.lastForce);
+		Assert.True(Vector3.Distance(new Vector3(0, 0, 500), sofa.rig.lastForce) < 0.01f, sofa.rig.lastForce.ToString());
 		Assert.Equal(80f, sofa.health);
 		Assert.Equal(Vector3.zero, cooler.rig.totalForce);
 		Assert.Contains(S.Effects, e => e.activeSelf && e.name == "EffectPrefabExplosion(Clone)");
@@ -499,6 +501,11 @@ public class GameShopTests : Fresh {
 		Assert.Equal(!unlocked, S.PanelNoMoney.activeSelf);
 		Assert.Equal(unlocked, Find("Level Standard").GetComponent<BoxCollider>().enabled);
 		Assert.False(S.IngamePanel.activeSelf);
+		// Back closes the no-money panel and gives the cards their colliders back.
+		Run("key Escape");
+		Run("frames 1");
+		Assert.False(S.PanelNoMoney.activeSelf);
+		Assert.True(Find("Level Standard").GetComponent<BoxCollider>().enabled);
 	}
 
 	[Fact]

@@ -1105,7 +1105,7 @@ public class Smash : Singleton<Smash> {
 		if(Input.GetKeyDown(KeyCode.Escape)) {
 			if (PanelNoMoney.activeSelf) {
 				PanelNoMoney.SetActive(false);
-				EnableShopColliders();
+				EnableColliders();
 			} else if (ShopPanel.activeSelf) {
 				GUI_ShopHide();
 				GUI_GeneralShow();

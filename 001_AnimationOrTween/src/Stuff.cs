@@ -237,7 +237,7 @@ public class Stuff : MonoBehaviour, IPlayerHitMe
 			else
 				if (dist < radius * 1.5f)
 				{
-					T.rigidbody.AddForce((T.transform.localPosition - _myTransform.localPosition) * (100), ForceMode.Impulse);
+					T.rigidbody.AddForce((T.transform.position - _myTransform.position) * (100), ForceMode.Impulse);
 				}
 
 
