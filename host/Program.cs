@@ -18,7 +18,6 @@ public static class Program {
 		string data = args.Length > 0 ? args[0] : Environment.GetEnvironmentVariable("GAME_DATA") ?? Path.Combine(Path.GetTempPath(), "game-data");
 		Directory.CreateDirectory(data);
 		Scene.Build(data);
-		Console.WriteLine(Run("frames 5"));
 		string line;
 		while ((line = Console.ReadLine()) != null) {
 			if (line.Trim().Length == 0) continue;
@@ -42,6 +41,11 @@ public static class Program {
 				if (a.Count < 3) break;
 				GameObject go = Scene.Find(a[1]);
 				if (go == null) return "no object " + a[1];
+				// NGUI delivers a touch only to an active object whose collider is enabled.
+				Collider touched = go.GetComponent<Collider>();
+				if ((a[2] == "OnClick" || a[2] == "OnPress") && (!go.activeInHierarchy || (touched && !touched.enabled)))
+					return a[1] + " can't be touched: " + (go.activeInHierarchy ? "its collider is disabled" : "it is inactive");
+				if (a.Count > 3 && a[3].StartsWith("@") && Scene.Find(a[3].Substring(1)) == null) return "no object " + a[3].Substring(1);
 				object arg = a.Count > 3 ? Arg(a[3]) : null;
 				string to = "sent " + a[2] + (a.Count > 3 ? "(" + a[3] + ")" : "") + " to " + a[1];
 				if (go.activeInHierarchy) go.SendMessage(a[2], arg);
@@ -94,7 +98,7 @@ public static class Program {
 		float f;
 		if (s.StartsWith("@")) {
 			GameObject go = Scene.Find(s.Substring(1));
-			return go ? go.GetComponent<Collider>() : null;
+			return (object)go.GetComponent<Collider>() ?? go.GetComponent<MonoBehaviour>();
 		}
 		if (int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out i)) return i;
 		if (float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out f)) return f;
@@ -138,6 +142,7 @@ public static class Program {
 			foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
 				if (Plain(f.FieldType)) sb.Append("    " + f.Name + " = " + Text(f.GetValue(c)) + "\n");
 			if (c is UIToggle) sb.Append("    value = " + ((UIToggle)c).value + "\n");
+			if (c is UITexture) sb.Append("    mainTexture = " + (((UITexture)c).mainTexture ? ((UITexture)c).mainTexture.width + " x " + ((UITexture)c).mainTexture.height : "none") + "\n");
 			if (c is AudioSource && ((AudioSource)c).clip) sb.Append("    clip = " + ((AudioSource)c).clip.name + "\n");
 			if (c is Animator)
 				foreach (string p in new[] { "Run", "Smash1", "Smash2", "Smash3", "OneHandWeapone", "OneHand" }) sb.Append("    " + p + " = " + ((Animator)c).GetBool(p) + "\n");

@@ -90,8 +90,12 @@ public class GamePlayTests : Fresh {
 		Assert.False(haunted.GetComponent<BoxCollider>().enabled);
 		Assert.Equal(1000, prm.AllMoney);
 		Assert.Equal(0, PlayerPrefs.GetInt("GameMode.haunted"));
+		// While the panel is open no card takes a touch.
+		Assert.Equal("Level Standard can't be touched: its collider is disabled", Run("send \"Level Standard\" OnClick"));
+		Assert.False(S.IngamePanel.activeSelf);
 
-		S.PanelNoMoney.SetActive(false);
+		Run("key Escape");
+		Run("frames 1");
 		prm.AddMoney(11000);
 		Run("send \"Level Haunted\" OnClick");
 		Assert.Equal(2000, prm.AllMoney);

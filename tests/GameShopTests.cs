@@ -250,7 +250,7 @@ public class GameShopTests : Fresh {
 		Application.isPlaying = false;
 		level.rooms.ForEach(r => r.gameObject.SetActive(true));
 		Run("edit 1");
-		S.loc.GenerateLevel(level);
+		Assert.Equal("sent GenerateLevel(@Level) to GeneratorLocation", Run("send GeneratorLocation GenerateLevel @Level"));
 		Assert.Equal(new Vector3(0, 0, 4), level.rooms[0].transform.position);
 		Assert.Equal(new Vector3(0, 0, 12), level.rooms[1].transform.position);
 		Assert.Equal(new Vector3(10, 0, 11), level.rooms[2].transform.position);
