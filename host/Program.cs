@@ -7,12 +7,13 @@ using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
 using UnityEngine;
+using Velvovex;
 
 /// <summary>
 /// The start: builds the scene, runs frames and does what typed commands ask, one a line.
 /// </summary>
 public static class Program {
-	const string Usage = "commands: frames N | send OBJECT MESSAGE [ARG] | key NAME | touch X Y | touch off | clip NAME | online on|off | pause on|off | edit N | show OBJECT | prefs | quit";
+	const string Usage = "commands: frames N | send OBJECT MESSAGE [ARG] | key NAME | touch X Y | touch off | clip NAME | ad show NAME | ad back | ad banner NAME | online on|off | pause on|off | edit N | show OBJECT | prefs | quit";
 
 	public static void Main(string[] args) {
 		string data = args.Length > 0 ? args[0] : Environment.GetEnvironmentVariable("GAME_DATA") ?? Path.Combine(Path.GetTempPath(), "game-data");
@@ -84,6 +85,17 @@ public static class Program {
 			case "show":
 				if (a.Count < 2) break;
 				return Show(a[1]);
+			case "ad":
+				if (a.Count == 3 && a[1] == "show") {
+					string ad = a[2];
+					return "ShowInterstitial(" + ad + "): " + AdServer.ShowInterstitial(ad, () => Console.WriteLine(ad + " closed"));
+				}
+				if (a.Count == 2 && a[1] == "back") return "OnCloseInterstitial: " + AdServer.OnCloseInterstitial();
+				if (a.Count == 3 && a[1] == "banner") {
+					AdServer.AdServerProperty? banner = AdServer.FindBannerAdProperties(a[2]);
+					return banner == null ? "no banner " + a[2] : "banner " + banner.Value.ban_Custom_name + ": shift " + banner.Value.ban_Xoffset + " " + banner.Value.ban_Yoffset + ", pivot " + banner.Value.ban_Pivot;
+				}
+				break;
 			case "prefs":
 				return string.Join("\n", PlayerPrefs.All.OrderBy(p => p.Key).Select(p => p.Key + " = " + p.Value));
 			case "quit":

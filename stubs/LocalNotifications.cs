@@ -1,6 +1,7 @@
-// Stand-in for the device's local notification service: keeps the scheduled notifications in a list instead of posting them.
+// Stand-in for the device's local notification service: keeps the scheduled notifications in a list and prints each instead of posting it.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 public static class LocalNotifications
 {
@@ -25,5 +26,7 @@ public static class LocalNotifications
     public static void Schedule(Notification notification)
     {
         Scheduled.Add(notification);
+        UnityEngine.Debug.Log("Notification scheduled: \"" + notification.Title + "\": \"" + notification.Text + "\", first at "
+            + notification.FireTime.ToString("yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture) + ", every " + notification.RepeatHours + " h, " + notification.Count + " times");
     }
 }

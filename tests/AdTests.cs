@@ -110,20 +110,20 @@ public class AdTests : Fresh {
 		Assert.Contains("startup closed", events.got);
 
 		// menu: every call, Queue of Chartboost, AdBuddiz (fails), AdMob.
-		bool closed = false;
-		Assert.True(AdServer.ShowInterstitial("menu", () => closed = true));
+		Assert.Equal("ShowInterstitial(menu): True", Run("ad show menu"));
 		Run("send ChartboostManager didCloseInterstitial");
 		Assert.Contains("AdBuddiz error interstitial", log.ToString());
-		Assert.False(closed);
+		Assert.DoesNotContain("menu closed", log.ToString());
 		Run("send AdMobManager onAdClosed");
-		Assert.True(closed);
+		Assert.Contains("menu closed", log.ToString());
+		Assert.Equal("ShowInterstitial(nosuch): False", Run("ad show nosuch"));
 
 		// end: shown once on the first Back, then the app may close.
-		Assert.False(AdServer.OnCloseInterstitial());
+		Assert.Equal("OnCloseInterstitial: False", Run("ad back"));
 		Assert.True(AdServer.isInterstitialOpened);
-		Assert.False(AdServer.OnCloseInterstitial());
+		Assert.Equal("OnCloseInterstitial: False", Run("ad back"));
 		Run("send ChartboostManager didCloseInterstitial");
-		Assert.True(AdServer.OnCloseInterstitial());
+		Assert.Equal("OnCloseInterstitial: True", Run("ad back"));
 		Assert.Equal(3, events.got.Count(e => e == "closed"));
 		NoErrors();
 	}
@@ -159,10 +159,8 @@ public class AdTests : Fresh {
 		Assert.Equal(Kind.Chartboost | Kind.AdBuddiz | Kind.AdMob, menu.scrAd_InterstitialType);
 		Assert.Equal(new[] { Kind.Chartboost, Kind.AdBuddiz, Kind.AdMob }, menu.scrAd_Queue);
 		Assert.Null(AdServer.FindScreenAdProperties("main"));
-		AdServer.AdServerProperty main = AdServer.FindBannerAdProperties("main").Value;
-		Assert.Equal(10, main.ban_Yoffset);
-		Assert.Equal(AdServer.AdServerBannerPivot.Bottom, main.ban_Pivot);
-		Assert.Null(AdServer.FindBannerAdProperties("menu"));
+		Assert.Equal("banner main: shift 0 10, pivot Bottom", Run("ad banner main"));
+		Assert.Equal("no banner menu", Run("ad banner menu"));
 	}
 
 	[Fact]
