@@ -2,7 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
 using UnityEngine;
@@ -87,10 +90,27 @@ public class AdTests : Fresh {
 
 	[Fact]
 	public void A2_HotLink_ButtonShowsIconAndOpensLink() {
+		// A server that answers only after the 4 s startup timeout has raised the load.
+		TcpListener slow = new TcpListener(IPAddress.Loopback, 0);
+		slow.Start();
+		PluginsManager.Instance.plugins.OfType<AdServerPM>().First().ServerAddress = "http://127.0.0.1:" + ((IPEndPoint)slow.LocalEndpoint).Port;
 		Start();
-		Until(Loaded);
-		Texture2D tex = (Texture2D)Find("ApplicationIconContainer").GetComponent<UITexture>().mainTexture;
-		Assert.Equal(File.ReadAllBytes(Path.Combine(data, "1d", "_hli")), tex.png);
+		Run("frames 130");
+		Assert.Contains("loaded", events.got);
+		UITexture button = Find("ApplicationIconContainer").GetComponent<UITexture>();
+		Assert.Equal(1, button.mainTexture.width);
+		using (TcpClient client = slow.AcceptTcpClient()) {
+			NetworkStream stream = client.GetStream();
+			StreamReader request = new StreamReader(stream);
+			while (request.ReadLine() != "") { }
+			byte[] body = Encoding.UTF8.GetBytes(AdServerStandIn.Document);
+			byte[] head = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n");
+			stream.Write(head, 0, head.Length);
+			stream.Write(body, 0, body.Length);
+		}
+		slow.Stop();
+		Until(() => button.mainTexture.width == 2);
+		Assert.Equal(File.ReadAllBytes(Path.Combine(data, "1d", "_hli")), ((Texture2D)button.mainTexture).png);
 		Run("send HotLinkButton OnClick");
 		Assert.Equal("https://play.google.com/store/apps/details?id=com.example.othergame", Application.lastOpenedURL);
 		NoErrors();
@@ -177,6 +197,7 @@ public class AdTests : Fresh {
 		Start();
 		Assert.Equal(1, Java("SetListenerName(AdMobManager)"));
 		Assert.Equal(1, Java("Init(test-unit)"));
+		Assert.Single(Engine.Objects, g => g.name == "AdMobManager");
 		Run("send AdMobManager onInitComplete");
 		Assert.True(AdMob.isInited);
 		Assert.Equal(1, Java("LoadInterstitial("));

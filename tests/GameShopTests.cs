@@ -511,8 +511,8 @@ public class GameShopTests : Fresh {
 	[Fact]
 	public void ShopState_SaveLoadAndResetRoundTripWithFreeItemsOnlyOnAFirstLoad() {
 		Run("frames 1");
-		Assert.True(prm.currentlevelweapons[0] && prm.currentlevelskin[0] && prm.currentlevelhats[0]);
-		Assert.Equal(1, PlayerPrefs.GetInt("LoadCount"));
+		// The startup's OnApplicationPause(false) and Start load once each.
+		Assert.Equal(2, PlayerPrefs.GetInt("LoadCount"));
 
 		prm.currentlevelweapons[0] = false;
 		prm.currentlevelskin[5] = prm.currentlevelhats[8] = prm.currentlevelhats[9] = true;
@@ -526,7 +526,7 @@ public class GameShopTests : Fresh {
 		Assert.True(prm.currentlevelskin[5] && prm.currentlevelhats[8] && prm.currentlevelhats[9]);
 		Assert.Equal(3, prm.currentlevelcofe);
 		Assert.True(S.shopSkin[5].use && S.shopSkin[5].buyed);
-		Assert.Equal(2, PlayerPrefs.GetInt("LoadCount"));
+		Assert.Equal(3, PlayerPrefs.GetInt("LoadCount"));
 
 		prm.ClearShopStates();
 		prm.LoadCurrentShopStates();

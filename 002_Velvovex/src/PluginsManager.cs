@@ -10,6 +10,8 @@ public class PluginsManager : MonoBehaviour
 
     public List<Velvovex.IEventListener> plugins = new List<Velvovex.IEventListener>();
 
+    private bool paused;
+
     void Awake()
     {
         Instance = this;
@@ -25,9 +27,14 @@ public class PluginsManager : MonoBehaviour
         SendEvent(PluginEvent.PM_START);
     }
 
-    void OnApplicationPause(bool paused)
+    // Unity also sends OnApplicationPause(false) at startup, before Start: only a resume after a
+    // pause starts the plugins again.
+    void OnApplicationPause(bool pause)
     {
-        SendEvent(paused ? PluginEvent.PM_STOP : PluginEvent.PM_START);
+        if (pause == paused)
+            return;
+        paused = pause;
+        SendEvent(pause ? PluginEvent.PM_STOP : PluginEvent.PM_START);
     }
 
     private void SendEvent(PluginEvent eventType)

@@ -101,8 +101,14 @@ namespace UnityEngine
 			inFrame = true;
 			Time.Advance(dt);
 			Input.NextFrame();
+			// As Unity does, a behaviour hears OnApplicationPause(false) once after its Awake and OnEnable, before its Start.
 			foreach (var mb in Behaviours())
-				if (mb.isOn && !mb.started && Alive(mb)) { mb.started = true; Call(mb, "Start"); }
+				if (mb.isOn && !mb.started && Alive(mb))
+				{
+					mb.started = true;
+					Call(mb, "OnApplicationPause", false, true);
+					if (Alive(mb)) Call(mb, "Start");
+				}
 			foreach (var mb in Behaviours())
 				if (mb.isOn && mb.started && Alive(mb)) Call(mb, "Update");
 			FlushDestroys();

@@ -16,6 +16,12 @@ namespace Velvovex
                 OnLoadedActualPropertiesFromServer();
         }
 
+        // A new hot-link icon may arrive after the startup timeout has raised the load above.
+        void AdServerNewHotLinkLoaded()
+        {
+            AdServer_OnLoadActualParameters();
+        }
+
         void Update()
         {
             AdServer.UpdatePlugin(Time.deltaTime);
