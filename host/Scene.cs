@@ -53,7 +53,6 @@ public static class Scene {
 
 	public static void Build(string dataFolder) {
 		Application.persistentDataPath = dataFolder;
-		Environment.CurrentDirectory = AppContext.BaseDirectory;
 		Engine.Reset();
 		string adServer = AdServerStandIn.Start();
 

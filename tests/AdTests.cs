@@ -76,7 +76,7 @@ public class AdTests : Fresh {
 	[Fact]
 	public void A1_Start_PackedDefaultThenServerPropertiesSavedAndIconDownloaded() {
 		Start();
-		Assert.Equal(File.ReadAllText(AdServer.PACKED_FILE_PATH), File.ReadAllText(local));
+		Assert.Equal(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, AdServer.PACKED_FILE_PATH)), File.ReadAllText(local));
 		Until(Loaded);
 		Assert.Equal(AdServerStandIn.Document, File.ReadAllText(local));
 		Assert.Equal("Stand-in app", AdServer.AppProperties.AppName);

@@ -30,6 +30,8 @@ public abstract class Fresh : IDisposable {
 		Console.SetOut(log);
 		foreach (var f in first) f.Key.SetValue(null, Copy(f.Value));
 		Directory.CreateDirectory(data);
+		// As on a device, the working folder holds none of the project's files.
+		Environment.CurrentDirectory = data;
 		UnityEngine.Random.seed = 1;
 		Scene.Build(data);
 	}

@@ -344,6 +344,10 @@ public class GamePlayTests : Fresh {
 		Run("frames 4");
 		Assert.Equal("Room 2", S.RoomNumberLabel.text);
 		Assert.Equal(3, S.loc.currentLevel.Count);
+		// A new game past the third room starts counting from the first again.
+		S.loc.GenerateRandomRoom();
+		Run("send GeneratorLocation NewGame");
+		Assert.Equal(1, Level(0).NumberOfRoom);
 		NoErrors();
 	}
 

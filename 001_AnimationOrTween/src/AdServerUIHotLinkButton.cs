@@ -16,10 +16,12 @@ public class AdServerUIHotLinkButton : MonoBehaviour {
 	void Awake () {
         checkNGUIVersion();
         icon = null;
-        // The handler is never unsubscribed, so a destroyed button stays registered with the
-        // static event.
         AdServerCustomManager.OnLoadedActualPropertiesFromServer += onLoadData;
 	}
+
+    void OnDestroy() {
+        AdServerCustomManager.OnLoadedActualPropertiesFromServer -= onLoadData;
+    }
 
     private void onLoadData() {
         // The callback can run more than once, once per OnEnable and once per server update, and

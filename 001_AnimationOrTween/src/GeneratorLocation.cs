@@ -39,6 +39,7 @@ public class GeneratorLocation : MonoBehaviour {
         }
         currentLevel.Clear();
         sourceRooms.Clear();
+        prm.currentGenerateNumberOfRoom = 0;
         // The pool is refilled from every child Room, including inactive ones, so old rooms come
         // back.
         foreach (Room r in GetComponentsInChildren<Room>(true)) {

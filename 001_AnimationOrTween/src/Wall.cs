@@ -75,7 +75,7 @@ public class Wall : MonoBehaviour {
 			dr = xr - neighbour.xl;
 			dl = xl - neighbour.xr;
 		
-			Solid.transform.GetChild(0).transform.localPosition = new Vector3((length-dr+(dr<0 ? -0.4f: dr>0 ? -0.4f:0)) /(2*length),-0.46f,-0.01f);
+			Solid.transform.GetChild(0).transform.localPosition = new Vector3((length-dr+(dr<0 ? 0.4f: dr>0 ? -0.4f:0)) /(2*length),-0.46f,-0.01f);
 			Solid.transform.GetChild(0).transform.localScale = new Vector3(2.5f,0.13f*(dr+(dr<0 ? -0.4f: dr>0 ? 0.4f:0)) /length,0.5f);
 			
 			Ruine.SetActive(true);//ruine wall

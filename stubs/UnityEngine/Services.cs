@@ -1,4 +1,4 @@
-// Stand-in for Unity: PlayerPrefs, Application, Debug, Screen, Input, Time, Physics, WWW and textures.
+// Stand-in for Unity: PlayerPrefs, Application, Debug, Screen, Input, Time, Physics, WWW, textures and Resources.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -229,5 +229,27 @@ namespace UnityEngine
 			return data != null;
 		}
 		public byte[] EncodeToPNG() { return png; }
+	}
+
+	public class TextAsset : Object
+	{
+		public byte[] bytes;
+		public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
+	}
+
+	public static class Resources
+	{
+		// A build holds the project's Assets/Resources folders; here they are copied beside the program.
+		public static Object Load(string path)
+		{
+			string dir = Path.Combine(AppContext.BaseDirectory, "Assets", "Resources", Path.GetDirectoryName(path));
+			string file = Directory.Exists(dir) ? Directory.GetFiles(dir, Path.GetFileName(path) + ".*").FirstOrDefault() : null;
+			if (file == null) return null;
+			byte[] data = File.ReadAllBytes(file);
+			if (Path.GetExtension(file) != ".png") return new TextAsset { bytes = data };
+			var t = new Texture2D(2, 2);
+			t.LoadImage(data);
+			return t;
+		}
 	}
 }

@@ -14,9 +14,12 @@ namespace Velvovex
         private const float TIMEOUT_FOR_STATUP_INTERSTITIAL = 4f;
 
 
-        internal const string PACKED_FILE_PATH = "Assets/Resources/AdServer/DefaultProps";//.bytes
+        internal const string PACKED_FILE_PATH = "Assets/Resources/AdServer/DefaultProps.bytes";
         internal const string PACKED_FILE_DIRECTORY = "Assets/Resources/AdServer/";
         public const string PACKED_HOTLINK_ICON_PATH = "Assets/Resources/AdServer/DefaultHotLinkIcon.png";
+        // The same files as the build holds them, for Resources.Load.
+        internal const string PACKED_FILE_RESOURCE = "AdServer/DefaultProps";
+        public const string PACKED_HOTLINK_ICON_RESOURCE = "AdServer/DefaultHotLinkIcon";
 
         /// <summary>
         /// Версия клиента AdServer
@@ -148,9 +151,9 @@ namespace Velvovex
             public string lnk_AndroidHotLink_Icon { get { return GetParameter<string>(ANDROID_PLATFORM_ID, "icon", null); } }
             public string lnk_iOSHotLink_Icon { get { return GetParameter<string>(IPHONE_PLATFORM_ID, "icon", null); } }
 
-            public string lnk_CurrentHotLink { get { return lnk_AndroidHotLink; } }
-            public string lnk_CurrentHotLink_Icon { get { return lnk_AndroidHotLink_Icon; } }
-            public int lnk_CurrentHotLink_IconVersion { get { return lnk_AndroidHotLinkVersion; } }
+            public string lnk_CurrentHotLink { get { return Application.platform == RuntimePlatform.IPhonePlayer ? lnk_iOSHotLink : lnk_AndroidHotLink; } }
+            public string lnk_CurrentHotLink_Icon { get { return Application.platform == RuntimePlatform.IPhonePlayer ? lnk_iOSHotLink_Icon : lnk_AndroidHotLink_Icon; } }
+            public int lnk_CurrentHotLink_IconVersion { get { return Application.platform == RuntimePlatform.IPhonePlayer ? lnk_iOSHotLinkVersion : lnk_AndroidHotLinkVersion; } }
 
             public bool scrAd_isStart { get { return (GetParameter<string>("name", string.Empty) == "start"); } }
             public bool scrAd_isClose { get { return (GetParameter<string>("name", string.Empty) == "end"); } }
@@ -943,14 +946,15 @@ namespace Velvovex
         {
             if (!File.Exists(localFile))
             {
-                if (!File.Exists(PACKED_FILE_PATH))
+                TextAsset packed = Resources.Load(PACKED_FILE_RESOURCE) as TextAsset;
+                if (packed == null)
                 {
                     AdServerUtils.LogError("Can't find packed file with default server settings. Generate packed file in editor.");
                     yield break;
                 }
-                File.Copy(PACKED_FILE_PATH, localFile);
+                File.WriteAllBytes(localFile, packed.bytes);
             }
-            string offlinePath = "file://" + (Application.platform == RuntimePlatform.WindowsEditor ? "C:/" : string.Empty) + localFile;
+            string offlinePath = "file://" + (Application.platform == RuntimePlatform.WindowsEditor ? "/" : string.Empty) + localFile;
             WWW www = new WWW(offlinePath);
             while (!www.isDone)
             {
@@ -1032,14 +1036,15 @@ namespace Velvovex
             try {
                 if (!File.Exists(localIconFile))
                 {
-                    if (!File.Exists(PACKED_HOTLINK_ICON_PATH))
+                    Texture2D packed = Resources.Load(PACKED_HOTLINK_ICON_RESOURCE) as Texture2D;
+                    if (packed == null)
                     {
                         AdServerUtils.LogError("Can't find packed hot link icon. Generate packed file in editor.");
                         yield break;
                     }
-                    File.Copy(PACKED_HOTLINK_ICON_PATH, localIconFile);
+                    File.WriteAllBytes(localIconFile, packed.EncodeToPNG());
                 }
-                WWW www = new WWW("file://" + (Application.platform == RuntimePlatform.WindowsEditor ? "C:/" : string.Empty) + localIconFile);
+                WWW www = new WWW("file://" + (Application.platform == RuntimePlatform.WindowsEditor ? "/" : string.Empty) + localIconFile);
                 while (!www.isDone)
                 {
                     yield return null;
