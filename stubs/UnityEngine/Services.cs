@@ -234,7 +234,6 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		public byte[] bytes;
-		public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
 	}
 
 	public static class Resources
