@@ -31,7 +31,7 @@ public class Door : MonoBehaviour, IPlayerHitMe {
     }
     void OnEnable() {
         _myTransform = transform;
-        if ((bool)!bc) bc = gameObject.GetComponent<BoxCollider>();
+        if (!bc) bc = gameObject.GetComponent<BoxCollider>();
         // Requires the hierarchy Room > Wall > Door; a missing parent throws here.
         parentWall = _myTransform.parent.gameObject.GetComponent<Wall>();
         parentRoom = parentWall.transform.parent.gameObject.GetComponent<Room>();
@@ -47,7 +47,7 @@ public class Door : MonoBehaviour, IPlayerHitMe {
         // A door cannot be both Enter and Exit; when both are set, Exit is cleared.
         Exit = (Exit) && (Enter) ? !Exit : Exit;
         if (!Application.isPlaying) {
-            if ((bool)!bc) bc = gameObject.GetComponent<BoxCollider>();
+            if (!bc) bc = gameObject.GetComponent<BoxCollider>();
             checkPosition();
             parentWall = _myTransform.parent.gameObject.GetComponent<Wall>();
             parentRoom = parentWall.transform.parent.gameObject.GetComponent<Room>();

@@ -34,7 +34,7 @@ public class GeneratorLocation : MonoBehaviour {
         // Clears all active bonus timers before rebuilding the rooms.
         prm.clock = prm.mushroom = prm.disco = prm.cofe=0;
         foreach (Room r in currentLevel) {
-            if ((bool)r)
+            if (r)
             r.gameObject.SetActive(false);  
         }
         currentLevel.Clear();
@@ -51,7 +51,7 @@ public class GeneratorLocation : MonoBehaviour {
     public void NewLevel() {
         prm.clock=prm.mushroom=prm.disco=prm.cofe=0;
         foreach (Room r in currentLevel) {
-            if ((bool)r) {
+            if (r) {
                 r.gameObject.SetActive(false);
                 // Used rooms go back to the pool, and the room counter starts again.
                 sourceRooms.Add(r);
@@ -65,7 +65,7 @@ public class GeneratorLocation : MonoBehaviour {
     }
     public void PrepareLevel() {
         foreach (Room r in currentLevel) {
-            if ((bool)r)
+            if (r)
                 r.gameObject.SetActive(false);
         }
 		currentLevel.Clear();
@@ -121,7 +121,7 @@ public class GeneratorLocation : MonoBehaviour {
 
             currentLevel[count].transform.position = currentLevel[count - 1].transform.position + new Vector3(x1 != 0 ? x1 : 0, 0, z1 != 0 ? z1 : 0);
 
-            currentLevel[count].transform.localEulerAngles = new Vector3(0, (float)nextroomrotdif, 0);
+            currentLevel[count].transform.localEulerAngles = new Vector3(0, nextroomrotdif, 0);
 
             float pdx = 0;
             float pdz = 0;
@@ -207,7 +207,7 @@ public class GeneratorLocation : MonoBehaviour {
 
                     level.rooms[i].transform.position = level.rooms[i - 1].transform.position + new Vector3(x1 != 0 ? x1 : 0, 0, z1 != 0 ? z1 : 0);
 
-                    level.rooms[i].transform.localEulerAngles = new Vector3(0, (float)nextroomrotdif, 0);
+                    level.rooms[i].transform.localEulerAngles = new Vector3(0, nextroomrotdif, 0);
 
                     float pdx = 0;
                     float pdz = 0;
@@ -241,7 +241,7 @@ public class GeneratorLocation : MonoBehaviour {
                     level.rooms[i].transform.localPosition += new Vector3(pdx != 0 ? pdx : curroomrot == 0 ? p + p1 : curroomrot == 180 ? -p - p1 : 0, 0, pdz != 0 ? pdz : curroomrot == 90 ? p + p1 : curroomrot == 270 ? -p - p1 : 0);
 
                 }
-                _continue = _continue && (bool)level.rooms[i].Exit;
+                _continue = _continue && level.rooms[i].Exit;
             }
         }
     }

@@ -85,7 +85,7 @@ public static class prm {
 			// есть подключение к googleplay?
 			if(PlayGameServices.isSignedIn())
 			{
-				PlayGameServices.submitScore("LEADERBOARD_ID", (long)HighScore);
+				PlayGameServices.submitScore("LEADERBOARD_ID", HighScore);
 			}
 			return true;
 		}else{

@@ -202,7 +202,7 @@ namespace Velvovex
             public string ban_Custom_name { get { return GetParameter<string>("name", string.Empty); } }
             public int ban_Xoffset { get { return GetParameter<int>("shiftx", 0); } }
             public int ban_Yoffset { get { return GetParameter<int>("shifty", 0); } }
-            public AdServerBannerPivot ban_Pivot { get { return (AdServerBannerPivot)GetParameter<byte>("pivot", 4); } }
+            public AdServerBannerPivot ban_Pivot { get { return (AdServerBannerPivot)GetParameter<byte>("pivot", (byte)AdServerBannerPivot.Center); } }
 
             public int push_Group { get { return GetParameter<int>("group", 0); } }
             public string push_Name { get { return GetParameter<string>("name", string.Empty); } }
@@ -341,7 +341,7 @@ namespace Velvovex
             AdServerProperty[] props = fromProps;
             if (props == null)
                 props = BannersProperties;
-            if (props == null && props==null)
+            if (props == null)
                 return null;
             for (int i = 0; i < props.Length; i++)
                 if (props[i].scrAd_Custom_name.Equals(adName))
@@ -913,8 +913,7 @@ namespace Velvovex
             {
                 if (AdServerUtils.ParseReceivedPropertiesWithoutErrors(www.text,url))
                 {
-                    string content = www.text;
-                    File.WriteAllText(localFile, content);
+                    File.WriteAllText(localFile, www.text);
                     
                     yield return customManager.StartCoroutine(LoadPropertesFromLocal());
                     if (HotLinkCurrentIcon != LinksProperties.lnk_CurrentHotLink_Icon || HotLinkCurrentVersion != LinksProperties.lnk_CurrentHotLink_IconVersion)
@@ -974,9 +973,9 @@ namespace Velvovex
             AdServerProperty? app;
             AdServerProperty? linksParameters;
             AdServerUtils.ParseProperties(content, out app, out ScreenAdsProperties, out BannersProperties, out _pushes, out linksParameters);
-            if (app.HasValue && app.HasValue)
+            if (app.HasValue)
                 AppProperties = app.Value;
-            if (linksParameters.HasValue && linksParameters.HasValue)
+            if (linksParameters.HasValue)
                 LinksProperties = linksParameters.Value;
 
             AdServerProperty? timeIntervalProps = FindScreenAdProperties("interval");
