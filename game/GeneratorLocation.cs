@@ -104,11 +104,11 @@ public class GeneratorLocation : MonoBehaviour {
             // negative or above 360.
             int nextroomrotdif = (-curroomrot + 180) + nextroomrot;
 
-            int nextroomrotd = Mathf.RoundToInt((1080f - (int)currentLevel[count - 1].Exit.parentRoom.transform.localEulerAngles.y) / 90f) % 4 * 90;
+            int curroomlocalrot = Mathf.RoundToInt((1080f - (int)currentLevel[count - 1].Exit.parentRoom.transform.localEulerAngles.y) / 90f) % 4 * 90;
 
             // Swaps width and depth when the previous room is turned 90 or 270 degrees.
-            float x = nextroomrotd == 0 | nextroomrotd == 180 ? currentLevel[count - 1].RoomSquare.x : currentLevel[count - 1].RoomSquare.y;
-            float z = nextroomrotd == 0 | nextroomrotd == 180 ? currentLevel[count - 1].RoomSquare.y : currentLevel[count - 1].RoomSquare.x;
+            float x = curroomlocalrot == 0 | curroomlocalrot == 180 ? currentLevel[count - 1].RoomSquare.x : currentLevel[count - 1].RoomSquare.y;
+            float z = curroomlocalrot == 0 | curroomlocalrot == 180 ? currentLevel[count - 1].RoomSquare.y : currentLevel[count - 1].RoomSquare.x;
 
             // Moves from the previous room's centre to its exit wall, half the room size along the
             // exit direction.
@@ -193,10 +193,10 @@ public class GeneratorLocation : MonoBehaviour {
 
                     int nextroomrotdif = (-curroomrot + 180) + nextroomrot;
 
-                    int nextroomrotd = Mathf.RoundToInt((1080f - (int)level.rooms[i - 1].Exit.parentRoom.transform.localEulerAngles.y) / 90f) % 4 * 90;
+                    int curroomlocalrot = Mathf.RoundToInt((1080f - (int)level.rooms[i - 1].Exit.parentRoom.transform.localEulerAngles.y) / 90f) % 4 * 90;
 
-                    float x = nextroomrotd == 0 | nextroomrotd == 180 ? level.rooms[i - 1].RoomSquare.x : level.rooms[i - 1].RoomSquare.y;
-                    float z = nextroomrotd == 0 | nextroomrotd == 180 ? level.rooms[i - 1].RoomSquare.y : level.rooms[i - 1].RoomSquare.x;
+                    float x = curroomlocalrot == 0 | curroomlocalrot == 180 ? level.rooms[i - 1].RoomSquare.x : level.rooms[i - 1].RoomSquare.y;
+                    float z = curroomlocalrot == 0 | curroomlocalrot == 180 ? level.rooms[i - 1].RoomSquare.y : level.rooms[i - 1].RoomSquare.x;
 
                     float x1 = curroomrot == 270 ? x / 2 : curroomrot == 90 ? -x / 2 : 0;
                     float z1 = curroomrot == 0 ? z * 0.5f : curroomrot == 180 ? -z * 0.5f : 0;

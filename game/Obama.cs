@@ -11,10 +11,10 @@ public class Obama : MonoBehaviour {
 
 	bool c;
 
-	public void _SetView(bool temp)
+	public void _SetView(bool menu)
 	{
 
-		if(temp)
+		if(menu)
 		{
             Singleton<Smash>.Instance.camera.enabled = false;
             Singleton<Smash>.Instance.MainScene.SetActive(true);

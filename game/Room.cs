@@ -61,8 +61,8 @@ public class Room : MonoBehaviour
                  allbonus[Random.Range(0, allbonus.Length)].gameObject.SetActive(true);
 
 
-            List<GameObject> list = new List<GameObject>();
-            List<GameObject> listf = new List<GameObject>();
+            List<GameObject> coolers = new List<GameObject>();
+            List<GameObject> fires = new List<GameObject>();
                 
            foreach (Stuff stf in allStuff)
            {   
@@ -70,13 +70,13 @@ public class Room : MonoBehaviour
 
                if (stf.typeStuff == prm.Goods.cooler)//колонка
                {
-                   list.Add(stf.gameObject);
+                   coolers.Add(stf.gameObject);
                    stf.gameObject.SetActive(false);
                   
                }
                else if( stf.typeStuff == prm.Goods.fire ) //fire
                {
-                   listf.Add(stf.gameObject);
+                   fires.Add(stf.gameObject);
                    stf.gameObject.SetActive(false);
                   
                }
@@ -93,11 +93,11 @@ public class Room : MonoBehaviour
            // A random cooler appears with a one in two chance in permanent mode and one in three
            // otherwise; an empty cooler list makes the index throw.
            if (Random.Range(0, prm.currentGameMode == prm.GameMode.permanent ? 2 : 3) == 0)
-               list[Random.Range(0, list.Count)].gameObject.SetActive(true);
+               coolers[Random.Range(0, coolers.Count)].gameObject.SetActive(true);
 
            // Two random picks may land on the same fire, so one or two fires are shown.
-           listf[Random.Range(0, listf.Count)].gameObject.SetActive(true);
-           listf[Random.Range(0, listf.Count)].gameObject.SetActive(true);
+           fires[Random.Range(0, fires.Count)].gameObject.SetActive(true);
+           fires[Random.Range(0, fires.Count)].gameObject.SetActive(true);
 
 
            if (prm.currentGameMode == prm.GameMode.haunted)

@@ -543,7 +543,7 @@ public class Smash : Singleton<Smash> {
 					
 				// The shown value is the item's score times the current multiplier, truncated. For
 				// example, 150 at x1.2 shows 180.
-				lbl.text = ((int)(s.score * prm.multiplayer)).ToString();
+				lbl.text = ((int)(s.score * prm.multiplier)).ToString();
 				lbl.color = Color.white;
 				tc.ResetToBeginning();
 				tc.enabled = true;
@@ -563,7 +563,7 @@ public class Smash : Singleton<Smash> {
 			go.transform.localScale = Vector3.one;
 			go.transform.localPosition =  new Vector3(toScreen.x*Screen.width - Screen.width*0.5f, toScreen.y*Screen.height - Screen.height*0.5f, 0);
 						
-			go.GetComponent<UILabel>().text = ((int)(s.score * prm.multiplayer)).ToString();
+			go.GetComponent<UILabel>().text = ((int)(s.score * prm.multiplier)).ToString();
 		}
 	}
 	
@@ -1218,13 +1218,13 @@ public class Smash : Singleton<Smash> {
 		if (prm.currentGameMode == prm.GameMode.munchkin) {
 			// In munchkin mode the multiplier is the munchkin room counter itself, so it is always
 			// a whole number of at least 1.
-			prm.multiplayer = prm.munchkinNumberOfRoom;
+			prm.multiplier = prm.munchkinNumberOfRoom;
 		} else {
 			// In the normal mode the multiplier grows by 0.1 per room reached. Room 0 gives 0.9,
 			// room 3 gives 1.2, and an active disco bonus multiplies that by discocount.
-			prm.multiplayer = (0.9f + (prm.currentNumberOfRoom*0.1f)) * (prm.disco>0?prm.discocount:1);
+			prm.multiplier = (0.9f + (prm.currentNumberOfRoom*0.1f)) * (prm.disco>0?prm.discocount:1);
 		}
-		MultiplayerLabel.text = "x" + prm.multiplayer.ToString();
+		MultiplayerLabel.text = "x" + prm.multiplier.ToString();
 	}
 	
 	public void CheckRoomForMunchkin(Room nextroom) {

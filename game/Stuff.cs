@@ -193,7 +193,7 @@ public class Stuff : MonoBehaviour, IPlayerHitMe
 
 
 		Singleton<Smash>.Instance.ShowScoreBubble(this);
-		Singleton<Smash>.Instance.UpdateScore((int)(score * prm.multiplayer));
+		Singleton<Smash>.Instance.UpdateScore((int)(score * prm.multiplier));
 		// Fire items disable themselves before exploding, so Boom below skips an active self only
 		// by this ordering and never hits it twice.
 		if (typeStuff == prm.Goods.fire)
@@ -221,14 +221,14 @@ public class Stuff : MonoBehaviour, IPlayerHitMe
 	/// </summary>
 	public void Boom(float radius, float DPS)
 	{
-		var Things = GameObject.FindGameObjectsWithTag("Things");
+		var things = GameObject.FindGameObjectsWithTag("Things");
 
-		foreach (GameObject T in Things)
+		foreach (GameObject thing in things)
 		{
-			float dist = Vector3.Distance(_myTransform.TransformPoint(0, 0, 0), T.transform.TransformPoint(0, 0, 0));
+			float dist = Vector3.Distance(_myTransform.TransformPoint(0, 0, 0), thing.transform.TransformPoint(0, 0, 0));
 			if (dist < radius)
 			{
-				IPlayerHitMe hitable = (IPlayerHitMe)T.GetComponent(typeof(IPlayerHitMe));
+				IPlayerHitMe hitable = (IPlayerHitMe)thing.GetComponent(typeof(IPlayerHitMe));
 				if (hitable != null)
 				{
 					hitable.PlayerHitMeWithoutSound(DPS);
@@ -237,7 +237,7 @@ public class Stuff : MonoBehaviour, IPlayerHitMe
 			else
 				if (dist < radius * 1.5f)
 				{
-					T.rigidbody.AddForce((T.transform.position - _myTransform.position) * (100), ForceMode.Impulse);
+					thing.rigidbody.AddForce((thing.transform.position - _myTransform.position) * (100), ForceMode.Impulse);
 				}
 
 

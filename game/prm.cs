@@ -36,7 +36,7 @@ public static class prm {
 	public static bool rayRoom = false;
 
 	public static int maxlevel = 5;
-	public static float multiplayer = 1.0f;
+	public static float multiplier = 1.0f;
 	//permanent, 9999time
 	public static int[] levelsclock = new int[5]{5,6,7,8,9};
 	public static int[] levelscofe = new int[5]{1,2,3,4,5};

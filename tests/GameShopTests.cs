@@ -317,7 +317,7 @@ public class GameShopTests : Fresh {
 		Stuff st = First(kind);
 		Assert.Equal(new object[] { health, money, score, addtime, kinematic, mass, false }, new object[] { st.health, st.money, st.score, st.addtime, st.rig.isKinematic, st.rig.mass, st.expl });
 		float time = S.TimeToEnd;
-		prm.multiplayer = 1.5f;
+		prm.multiplier = 1.5f;
 		tap.lastcond = true;
 		S.animator.SetBool("Smash1", true);
 		st.PlayerHitMe(health);
@@ -336,7 +336,7 @@ public class GameShopTests : Fresh {
 		S.loc.currentLevel[0].transform.rotation = Quaternion.Euler(0, 90, 0);
 		Run("frames 1");
 		Assert.Equal(new object[] { 1f, 0, 20, true, 5f, 100f, true, 1000f }, new object[] { fire.health, fire.money, fire.score, fire.expl, fire.explradius, fire.explDPS, fire.rig.isKinematic, fire.rig.mass });
-		prm.multiplayer = 1;
+		prm.multiplier = 1;
 		tap.lastcond = true;
 		S.animator.SetBool("Smash1", true);
 		fire.PlayerHitMe(1);
@@ -465,17 +465,17 @@ public class GameShopTests : Fresh {
 	[Fact]
 	public void Bonus_EachDiscoRaisesTheMultiplierUntilItRunsOut() {
 		PlayRound();
-		float baseMultiplier = prm.multiplayer;
+		float baseMultiplier = prm.multiplier;
 		prm.PickupBonus(prm.Bonus.disco);
 		prm.PickupBonus(prm.Bonus.disco);
 		Assert.Equal(3, prm.discocount);
-		Assert.Equal(baseMultiplier * 3, prm.multiplayer, 4);
-		Assert.Equal("x" + prm.multiplayer, S.MultiplayerLabel.text);
+		Assert.Equal(baseMultiplier * 3, prm.multiplier, 4);
+		Assert.Equal("x" + prm.multiplier, S.MultiplayerLabel.text);
 		prm.disco = 0.1f;
 		Run("frames 2");
 		Assert.NotEqual(Quaternion.identity, S._obama.localRotation);
 		Run("frames 3");
-		Assert.Equal(baseMultiplier, prm.multiplayer, 4);
+		Assert.Equal(baseMultiplier, prm.multiplier, 4);
 		Assert.Equal(Quaternion.identity, S._obama.localRotation);
 	}
 
